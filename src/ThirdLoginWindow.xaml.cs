@@ -21,7 +21,7 @@ namespace RxhjLauncher
 			this.Browser.Navigate(SDKController.Instance.GetThirdLoginUrl(type));
 		}
 
-		// The server sends the browser to thirdlogin/finish when the login is done.
+		// The login page leads to thirdlogin/finish once the server has finished the login.
 		private void Browser_LoadCompleted(object sender, NavigationEventArgs e)
 		{
 			if (e.Uri != null && e.Uri.AbsolutePath.EndsWith("/thirdlogin/finish"))
