@@ -30,13 +30,14 @@ namespace RxhjLauncher.Tests
 		public void ServerListIsHeldWithItsQuickRegistGames()
 		{
 			ServerController controller = ServerController.Instance;
-			int percentage = 0;
 			AsyncCompletedEventArgs result = null;
+			ManualResetEvent full = new ManualResetEvent(false);
 			ManualResetEvent done = new ManualResetEvent(false);
-			controller.LoadServerList((sender, e) => percentage = e.ProgressPercentage, (sender, e) => { result = e; done.Set(); });
+			// Without a synchronization context the events come on pool threads, in no fixed order, so each is awaited.
+			controller.LoadServerList((sender, e) => { if (e.ProgressPercentage == 100) full.Set(); }, (sender, e) => { result = e; done.Set(); });
 			Assert.True(done.WaitOne(10000));
 			Assert.Null(result.Error);
-			Assert.Equal(100, percentage);
+			Assert.True(full.WaitOne(10000));
 			Assert.True(controller._needRealName);
 			Assert.Equal(1, controller._selectServerId);
 			Assert.Equal("rxhj", controller._selectGame);
