@@ -9,10 +9,10 @@ namespace RxhjLauncher
 	/// </summary>
 	public partial class App : Application
 	{
-		private ProgressWindow_norvefen _progressWindow;
+		private ProgressWindow _progressWindow;
 		private void Application_Startup(object sender, StartupEventArgs e)
 		{
-			this._progressWindow = new ProgressWindow_norvefen();
+			this._progressWindow = new ProgressWindow();
 			this._progressWindow.Show();
 			ServerController.Instance.LoadServerList(this.ServerListProgress, this.ServerListLoaded);
 		}
@@ -31,7 +31,7 @@ namespace RxhjLauncher
 				return;
 			}
 			// The registration window opens before the progress window closes, so the program keeps a window.
-			new RegistWindow_norvefen(new App.RegistDel(this.OpenResolution)).Show();
+			new RegistWindow(new App.RegistDel(this.OpenResolution)).Show();
 			this._progressWindow.Close();
 		}
 

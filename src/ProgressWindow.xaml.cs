@@ -8,9 +8,9 @@ using System.Windows.Media.Imaging;
 namespace RxhjLauncher
 {
 	/// <summary>
-	/// ProgressWindow_norvefen.xaml 的交互逻辑
+	/// ProgressWindow.xaml 的交互逻辑
 	/// </summary>
-	public partial class ProgressWindow_norvefen : Window
+	public partial class ProgressWindow : Window
 	{
 		/// <summary>
 		/// Number of image segments in the bar. Refresh indexes childList up to this count, so it
@@ -43,7 +43,7 @@ namespace RxhjLauncher
 		private string[] _tipsList={"首次加载会比较慢，请耐心等待"} ;//提示列表
 		private int _tipsIndex = 0 ;//提示滚动
 		
-		public ProgressWindow_norvefen() {
+		public ProgressWindow() {
 			InitializeComponent();
 			this.ShowInTaskbar = false;
 			InitUI();

@@ -10,9 +10,9 @@ using RxhjLauncher.Controls;
 namespace RxhjLauncher
 {
 	/// <summary>
-	/// RegistWindow_norvefen.xaml 的交互逻辑
+	/// RegistWindow.xaml 的交互逻辑
 	/// </summary>
-	public partial class RegistWindow_norvefen : Window
+	public partial class RegistWindow : Window
 	{
 		/// <summary>
 		/// Invoked with no arguments after a successful registration or third-party login, so the
@@ -21,7 +21,7 @@ namespace RxhjLauncher
 		private Delegate _registerDel;
 		private SDKController _SDKController;
 		private ServerController _serverInstance;
-		public RegistWindow_norvefen(Delegate del)
+		public RegistWindow(Delegate del)
 		{
 			InitializeComponent();
 			this._registerDel = del;
@@ -245,14 +245,14 @@ namespace RxhjLauncher
 		private void Btn_QQ_Click(object sender, MouseButtonEventArgs e)
 		{
 			// Btn_QQ_Click passes 0 and Btn_WeiXin_Click passes 1.
-			ThirdLoginWindow thirdLoginWindow = new ThirdLoginWindow(0, new RegistWindow_norvefen.ThirdLoginDel(this.ThirdLoginSuccess));
+			ThirdLoginWindow thirdLoginWindow = new ThirdLoginWindow(0, new RegistWindow.ThirdLoginDel(this.ThirdLoginSuccess));
 			thirdLoginWindow.Owner = this;
 			thirdLoginWindow.ShowDialog();
 		}
 		
 		private void Btn_WeiXin_Click(object sender, MouseButtonEventArgs e)
 		{
-			ThirdLoginWindow thirdLoginWindow = new ThirdLoginWindow(1, new RegistWindow_norvefen.ThirdLoginDel(this.ThirdLoginSuccess));
+			ThirdLoginWindow thirdLoginWindow = new ThirdLoginWindow(1, new RegistWindow.ThirdLoginDel(this.ThirdLoginSuccess));
 			thirdLoginWindow.Owner = this;
 			thirdLoginWindow.ShowDialog();
 		}
@@ -293,7 +293,7 @@ namespace RxhjLauncher
 
 		private void RandomAccount()
 		{
-			this._SDKController.RequestQuickRegist(this, new RegistWindow_norvefen.QuickRegistDel(this.QuickRegistCall));
+			this._SDKController.RequestQuickRegist(this, new RegistWindow.QuickRegistDel(this.QuickRegistCall));
 		}
 		
 		/// <summary>
