@@ -81,16 +81,16 @@ namespace RxhjLauncher
 		/// leaves the percentage at 0, which hides every segment.
 		/// </summary>
 		private void Refresh() {
-			double num = 0.0;
+			double percent = 0.0;
 			if (this._maximum - this._minimum > 0.0)
 			{
-				num = Math.Ceiling(this._value / (this._maximum - this._minimum) * 100.0);
+				percent = Math.Ceiling(this._value / (this._maximum - this._minimum) * 100.0);
 			}
 			// Each segment covers 100/_count percent. With 70 segments that is about 1.43, so a
 			// value of 50 out of 0..100 shows the first 35 segments.
-			double num2 = 100.0 / this._count;
+			double segmentPercent = 100.0 / this._count;
 			for (int i = 0; i < this._count; i++) {
-				this.childList[i].Visibility = (((i + 1) * num2 <= num) ? Visibility.Visible : Visibility.Hidden);
+				this.childList[i].Visibility = (((i + 1) * segmentPercent <= percent) ? Visibility.Visible : Visibility.Hidden);
 			}
 		}
 		

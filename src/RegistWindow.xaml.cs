@@ -44,25 +44,25 @@ namespace RxhjLauncher
 				this.PhoneGrid.Visibility = Visibility.Hidden;
 				this.PhoneCodeGrid.Visibility = Visibility.Hidden;
 				this.CodeButton.Visibility = Visibility.Hidden;
-				int num = 30;
+				int offset = 30;
 				//修改标题高度
 				this.TitleImage.Margin = new Thickness(this.TitleImage.Margin.Left, this.TitleImage.Margin.Top+10, this.TitleImage.Margin.Right, this.TitleImage.Margin.Bottom);
-				this.AccountGrid.Margin = new Thickness(this.AccountGrid.Margin.Left, this.AccountGrid.Margin.Top + num, this.AccountGrid.Margin.Right, this.AccountGrid.Margin.Bottom);
-				this.PassWordGrid.Margin = new Thickness(this.PassWordGrid.Margin.Left, this.PassWordGrid.Margin.Top + num, this.PassWordGrid.Margin.Right, this.PassWordGrid.Margin.Bottom);
-				this.PassWordAffirmGrid.Margin = new Thickness(this.PassWordAffirmGrid.Margin.Left, this.PassWordAffirmGrid.Margin.Top + num, this.PassWordAffirmGrid.Margin.Right, this.PassWordAffirmGrid.Margin.Bottom);
+				this.AccountGrid.Margin = new Thickness(this.AccountGrid.Margin.Left, this.AccountGrid.Margin.Top + offset, this.AccountGrid.Margin.Right, this.AccountGrid.Margin.Bottom);
+				this.PassWordGrid.Margin = new Thickness(this.PassWordGrid.Margin.Left, this.PassWordGrid.Margin.Top + offset, this.PassWordGrid.Margin.Right, this.PassWordGrid.Margin.Bottom);
+				this.PassWordAffirmGrid.Margin = new Thickness(this.PassWordAffirmGrid.Margin.Left, this.PassWordAffirmGrid.Margin.Top + offset, this.PassWordAffirmGrid.Margin.Right, this.PassWordAffirmGrid.Margin.Bottom);
 			}
 			
 		}
 		
 		private void Btn_Send_Click(object sender, RoutedEventArgs e)
 		{
-			string text = this.AccountBox.Text;
+			string account = this.AccountBox.Text;
 			string password = this.PasswordBox.Password;
 			string text2 = this.PasswordAffirmBox.Password;
-			string text3 = this.NameBox.Text;
-			string text4 = this.IdCardBox.Text;
-			string text5 = this.PhoneBox.Text;
-			string text6 = this.PhoneCodeBox.Text;
+			string name = this.NameBox.Text;
+			string idCard = this.IdCardBox.Text;
+			string phone = this.PhoneBox.Text;
+			string phoneCode = this.PhoneCodeBox.Text;
 			bool? isChecked = this.ReadCheck.IsChecked;
 			// Only an explicit false blocks the request. An indeterminate (null) box passes.
 			if (isChecked.GetValueOrDefault() == false && isChecked.HasValue)
@@ -73,19 +73,19 @@ namespace RxhjLauncher
 			{
 				JObject param = new JObject
 				{
-					{ "account", text },
+					{ "account", account },
 					{ "password", password },
-					{ "phoneCode", text6 },
-					{ "phone", text5 },
-					{ "name", text3 },
-					{ "idCard", text4 },
+					{ "phoneCode", phoneCode },
+					{ "phone", phone },
+					{ "name", name },
+					{ "idCard", idCard },
 					{ "serverId", this._serverInstance._selectServerId }
 				};
 				if (this._SDKController.RequestRegist(param))
 				{
 					// The account file is written only when not in netbar mode.
 					if (this._serverInstance._isNetbar == false) {
-						Utils.SaveAccount("热血合击账号.txt", text, password);
+						Utils.SaveAccount("热血合击账号.txt", account, password);
 					}
 					this._SDKController.ReportData(3);
 					// The window is hidden before the callback runs and closed after it returns.
@@ -103,54 +103,54 @@ namespace RxhjLauncher
 		/// </summary>
 		private bool CheckFormat()
 		{
-			string newValue = this.AccountBox.Text;
-			string newValue2 = this.PasswordBox.Password;
-			string newValue3 = this.PasswordAffirmBox.Password;
-			string newValue4 = this.NameBox.Text;
-			string newValue5 = this.IdCardBox.Text;
-			string newValue6 = this.PhoneBox.Text;
-			string text = this.PhoneCodeBox.Text;
-			string text2 = "";
-			if (newValue.Length < 1){
-				text2 = "请输入账号";
-			}else if (newValue2.Length < 1){
-				text2 = "请输入密码";
-			}else if (newValue3.Length < 1){
-				text2 = "请输入确认密码";
-			}else if (newValue2 != newValue3){
-				text2 = "两次输入的密码不一样";
-			}else if (!Utils.CheckRegistAccountFormat(newValue)){
-				text2 = "账号只能由字母,下划线和数字组合";
-			}else if (!Utils.CheckPasswordFormat(newValue2)){
-				text2 = "密码只能由字母和数字组合";
-			}else if (newValue.Length < 6 || newValue.Length > 20){
-				text2 = "账号长度必须是6-20位";
-			}else if (newValue2.Length < 6 || newValue2.Length > 20){
-				text2 = "密码长度必须是6-20位";
+			string account = this.AccountBox.Text;
+			string password = this.PasswordBox.Password;
+			string passwordAffirm = this.PasswordAffirmBox.Password;
+			string name = this.NameBox.Text;
+			string idCard = this.IdCardBox.Text;
+			string phone = this.PhoneBox.Text;
+			string phoneCode = this.PhoneCodeBox.Text;
+			string message = "";
+			if (account.Length < 1){
+				message = "请输入账号";
+			}else if (password.Length < 1){
+				message = "请输入密码";
+			}else if (passwordAffirm.Length < 1){
+				message = "请输入确认密码";
+			}else if (password != passwordAffirm){
+				message = "两次输入的密码不一样";
+			}else if (!Utils.CheckRegistAccountFormat(account)){
+				message = "账号只能由字母,下划线和数字组合";
+			}else if (!Utils.CheckPasswordFormat(password)){
+				message = "密码只能由字母和数字组合";
+			}else if (account.Length < 6 || account.Length > 20){
+				message = "账号长度必须是6-20位";
+			}else if (password.Length < 6 || password.Length > 20){
+				message = "密码长度必须是6-20位";
 			}else if (this._serverInstance._needRealName){
-				if (newValue6.Length < 1){
-					text2 = "请输入手机号";
-				}else if (text.Length < 1){
-					text2 = "请输入短信验证码";
-				}else if (newValue4.Length < 1){
-					text2 = "请输入真实姓名";
-				}else if (newValue5.Length < 1){
-					text2 = "请输入身份证号码";
-				}else if (!Utils.CheckPasswordFormat(text)){
-					text2 = "短信验证码只能由字母和数字组合";
-				}else if (!Utils.CheckPasswordFormat(newValue5)){
-					text2 = "身份证格式不对";
-				}else if (newValue6.Length !=11){
-					text2 = "手机号长度不对";
-				}else if (newValue5.Length !=18){
-					text2 = "身份证长度不对";
+				if (phone.Length < 1){
+					message = "请输入手机号";
+				}else if (phoneCode.Length < 1){
+					message = "请输入短信验证码";
+				}else if (name.Length < 1){
+					message = "请输入真实姓名";
+				}else if (idCard.Length < 1){
+					message = "请输入身份证号码";
+				}else if (!Utils.CheckPasswordFormat(phoneCode)){
+					message = "短信验证码只能由字母和数字组合";
+				}else if (!Utils.CheckPasswordFormat(idCard)){
+					message = "身份证格式不对";
+				}else if (phone.Length !=11){
+					message = "手机号长度不对";
+				}else if (idCard.Length !=18){
+					message = "身份证长度不对";
 				}
 			}
-			if (text2.Length > 0)
+			if (message.Length > 0)
 			{
-				MessageBox.Show(text2);
+				MessageBox.Show(message);
 			}
-			return text2.Length == 0;
+			return message.Length == 0;
 		}
 		
 		/// <summary>
@@ -219,17 +219,17 @@ namespace RxhjLauncher
 		/// </summary>
 		private void Btn_Phone_Click(object sender, RoutedEventArgs e)
 		{
-			string newValue = this.PhoneBox.Text;
-			string text = "";
-			if (newValue.Length < 1){
-				text = "请输入手机号";
+			string phone = this.PhoneBox.Text;
+			string message = "";
+			if (phone.Length < 1){
+				message = "请输入手机号";
 			}
-			if (text.Length > 0)
+			if (message.Length > 0)
 			{
-				MessageBox.Show(text);
+				MessageBox.Show(message);
 			}
 			else{
-				this._SDKController.GetPhoneCode(newValue);
+				this._SDKController.GetPhoneCode(phone);
 			}
 		}
 		

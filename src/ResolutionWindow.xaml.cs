@@ -40,7 +40,7 @@ namespace RxhjLauncher
 				resolutionCell.SetText(text);
 				// The tag is the zero-based position in the resolution table.
 				resolutionCell.SetTag(i);
-				resolutionCell.SetChecked(new ResolutionWindow.ChangedDelegate(this.RaisePropertyChanged));
+				resolutionCell.SetChecked(new ResolutionWindow.ChangedDelegate(this.OnCellChecked));
 				this.Panel.Children.Add(resolutionCell);
 			}
 			// _resolutionIndex is one-based and tags are zero-based, so an index of 3 selects tag
@@ -48,7 +48,7 @@ namespace RxhjLauncher
 			this._tag = this._serverInstance._resolutionIndex - 1;
 			this.RefreshState();
 		}
-		private void RaisePropertyChanged(int tag)
+		private void OnCellChecked(int tag)
 		{
 			this._tag = tag;
 			this.RefreshState();
