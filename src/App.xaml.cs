@@ -31,7 +31,7 @@ namespace RxhjLauncher
 				return;
 			}
 			// The registration window opens before the progress window closes, so the program keeps a window.
-			new RegistWindow(new App.RegistDel(this.OpenResolution)).Show();
+			new RegistWindow(new RegistDel(this.OpenResolution)).Show();
 			this._progressWindow.Close();
 		}
 

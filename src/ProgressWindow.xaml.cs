@@ -63,8 +63,7 @@ namespace RxhjLauncher
 		}
 		
 		private void InitProgress() {
-			int num = this._count;
-			for (int i = 0; i < num; i++) {
+			for (int i = 0; i < this._count; i++) {
 				ColumnDefinition columnDefinition = new ColumnDefinition();
 				this.ImageGrid.ColumnDefinitions.Add(columnDefinition);
 				Image image = new Image();

@@ -58,14 +58,12 @@ namespace RxhjLauncher
 		{
 			string account = this.AccountBox.Text;
 			string password = this.PasswordBox.Password;
-			string text2 = this.PasswordAffirmBox.Password;
 			string name = this.NameBox.Text;
 			string idCard = this.IdCardBox.Text;
 			string phone = this.PhoneBox.Text;
 			string phoneCode = this.PhoneCodeBox.Text;
-			bool? isChecked = this.ReadCheck.IsChecked;
 			// Only an explicit false blocks the request. An indeterminate (null) box passes.
-			if (isChecked.GetValueOrDefault() == false && isChecked.HasValue)
+			if (this.ReadCheck.IsChecked == false)
 			{
 				MessageBox.Show("请同意用户协议!", "提示");
 			}
@@ -90,7 +88,7 @@ namespace RxhjLauncher
 					this._SDKController.ReportData(3);
 					// The window is hidden before the callback runs and closed after it returns.
 					this.Hide();
-					base.Dispatcher.Invoke(this._registerDel, new object[0]);
+					base.Dispatcher.Invoke(this._registerDel);
 					base.Close();
 				}
 			}
@@ -159,7 +157,6 @@ namespace RxhjLauncher
 		private void PhonePreviewTextInput(object sender, System.Windows.Input.TextCompositionEventArgs e)
 		{
 			Regex regex = new Regex("[^0-9]+");
-			regex.IsMatch(e.Text);
 			e.Handled = regex.IsMatch(e.Text);
 		}
 		
@@ -238,21 +235,21 @@ namespace RxhjLauncher
 			// Reports 4 here where normal registration reports 3, then calls the same callback.
 			this._SDKController.ReportData(4); 
 			
-			base.Dispatcher.Invoke(this._registerDel, new object[0]);
+			base.Dispatcher.Invoke(this._registerDel);
 			base.Close();
 		}
 		
 		private void Btn_QQ_Click(object sender, MouseButtonEventArgs e)
 		{
 			// Btn_QQ_Click passes 0 and Btn_WeiXin_Click passes 1.
-			ThirdLoginWindow thirdLoginWindow = new ThirdLoginWindow(0, new RegistWindow.ThirdLoginDel(this.ThirdLoginSuccess));
+			ThirdLoginWindow thirdLoginWindow = new ThirdLoginWindow(0, new ThirdLoginDel(this.ThirdLoginSuccess));
 			thirdLoginWindow.Owner = this;
 			thirdLoginWindow.ShowDialog();
 		}
 		
 		private void Btn_WeiXin_Click(object sender, MouseButtonEventArgs e)
 		{
-			ThirdLoginWindow thirdLoginWindow = new ThirdLoginWindow(1, new RegistWindow.ThirdLoginDel(this.ThirdLoginSuccess));
+			ThirdLoginWindow thirdLoginWindow = new ThirdLoginWindow(1, new ThirdLoginDel(this.ThirdLoginSuccess));
 			thirdLoginWindow.Owner = this;
 			thirdLoginWindow.ShowDialog();
 		}
@@ -293,7 +290,7 @@ namespace RxhjLauncher
 
 		private void RandomAccount()
 		{
-			this._SDKController.RequestQuickRegist(this, new RegistWindow.QuickRegistDel(this.QuickRegistCall));
+			this._SDKController.RequestQuickRegist(this, new QuickRegistDel(this.QuickRegistCall));
 		}
 		
 		/// <summary>

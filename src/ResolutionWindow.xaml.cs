@@ -27,8 +27,7 @@ namespace RxhjLauncher
 			this.Panel.Children.Clear();
 			this.ShowInTaskbar = false;
 			string[] resolutionTable = Utils.getResolutionTable();
-			int num = resolutionTable.Length;
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < resolutionTable.Length; i++)
 			{
 				string text = resolutionTable[i];
 				// This table entry is shown as the full-screen label instead of as a size.
@@ -40,7 +39,7 @@ namespace RxhjLauncher
 				resolutionCell.SetText(text);
 				// The tag is the zero-based position in the resolution table.
 				resolutionCell.SetTag(i);
-				resolutionCell.SetChecked(new ResolutionWindow.ChangedDelegate(this.OnCellChecked));
+				resolutionCell.SetChecked(new ChangedDelegate(this.OnCellChecked));
 				this.Panel.Children.Add(resolutionCell);
 			}
 			// _resolutionIndex is one-based and tags are zero-based, so an index of 3 selects tag
@@ -79,7 +78,7 @@ namespace RxhjLauncher
 			if (this._del != null)
 			{
 				// The optional callback runs before the window closes.
-				base.Dispatcher.Invoke(this._del, new object[0]);
+				base.Dispatcher.Invoke(this._del);
 			}
 			base.Close();
 		}
