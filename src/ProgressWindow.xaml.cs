@@ -76,14 +76,14 @@ namespace RxhjLauncher
 		}
 		
 		/// <summary>
-		/// Shows segments from left to right in proportion to Value. A zero or negative range
-		/// leaves the percentage at 0, which hides every segment.
+		/// Shows segments from left to right in proportion to Value's place between Minimum and
+		/// Maximum. A zero or negative range leaves the percentage at 0, which hides every segment.
 		/// </summary>
 		private void Refresh() {
 			double percent = 0.0;
 			if (this._maximum - this._minimum > 0.0)
 			{
-				percent = Math.Ceiling(this._value / (this._maximum - this._minimum) * 100.0);
+				percent = Math.Ceiling((this._value - this._minimum) / (this._maximum - this._minimum) * 100.0);
 			}
 			// Each segment covers 100/_count percent. With 70 segments that is about 1.43, so a
 			// value of 50 out of 0..100 shows the first 35 segments.
@@ -104,6 +104,12 @@ namespace RxhjLauncher
 			// 0.
 			this._tipsIndex = ((this._tipsIndex+1) < this._tipsList.Length)?(this._tipsIndex + 1):0;
 			this.RefreshTips();
+		}
+		
+		// The running timer holds the window, so it is released when the window closes.
+		private void Window_Closed(object sender, EventArgs e)
+		{
+			this._tipsTimer.Dispose();
 		}
 		
 		private void Window_MouseDown(object sender, MouseButtonEventArgs e)
